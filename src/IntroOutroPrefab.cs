@@ -33,6 +33,8 @@ public class IntroOutroPrefab : MonoBehaviour
 
 	void OnEnable() {
 
+		animationOver = false;
+
 		if (screenActivated != null)
 			screenActivated ();
 

@@ -158,12 +158,15 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void ReenabledIntroDoesNotDoubleItsHandlers() {
+	public void ReenabledIntroWaitsAgainAndDoesNotDoubleItsHandlers() {
 		StringWriter sounds = Sounds();
 		IntroOutroPrefab intro = Scenes.Intro(13);
 		PlayerLoop.Run(3f);
 		intro.gameObject.SetActive(false);
+		PlayerPrefs.SetInt("shownIntroOutro", 0);
 		intro.gameObject.SetActive(true);
+		intro.Continue();
+		Assert.Equal(0, PlayerPrefs.GetInt("shownIntroOutro"));
 		PlayerLoop.Run(3f);
 		Assert.Equal(2, sounds.ToString().Split("new boss").Length - 1);
 	}

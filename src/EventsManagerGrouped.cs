@@ -109,8 +109,6 @@ public class EventsManagerGrouped : MonoBehaviour
         screenW = Screen.width*scrCoef;
         float screenHalfW = screenW*0.5f;
 
-        int s = 0;
-
         // The old circles stay alive until the new line is built and are destroyed only at the end
         // of Init.
         List<GameObject> tmp_circles = circles;
@@ -151,8 +149,6 @@ public class EventsManagerGrouped : MonoBehaviour
         }
 
         
-        EventCircle eventCircle = null;
-        EventButton button = null;
         bool cityWon2Handle = false;
 
         for (int i = 0; i < all_events.Count; i++)
@@ -179,7 +175,6 @@ public class EventsManagerGrouped : MonoBehaviour
                 EventButton eButton = NGUITools.AddChild(eCircle.t_eventHolder.gameObject, lineData.prefabRace).GetComponent<EventButton>();
                 eCircle.AddEvent(eButton.transform);
                 eCircle.Pulse();
-                eventCircle = eCircle;
 
                 eButton.Init(raceEvent);
 

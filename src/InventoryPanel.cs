@@ -12,6 +12,5 @@ public class InventoryPanel : MonoBehaviour {
 		// Set the static width before adding the child, so the new inventory can already read it.
 		InventoryPrefab.panelWidth = GetComponent<UIPanel>().width;
 		inventoryPrefabAdded = NGUITools.AddChild (gameObject, inventoryPrefab);
-		InventoryPrefab inv = inventoryPrefabAdded.GetComponent<InventoryPrefab> ();
 	}
 }

@@ -103,7 +103,7 @@ public class EventsManagerGrouped : MonoBehaviour
 
         // Converts real pixels to UIRoot units. With manualHeight 768 and Screen.height 1536 the
         // factor is 0.5, so a 2048-pixel-wide screen gives screenW 1024.
-        scrCoef = (float)MenuController.Instance.GetComponent<UIRoot>().manualHeight / (float)Screen.height;
+        scrCoef = (float)MenuController.Instance.GetComponent<UIRoot>().manualHeight / Screen.height;
 
         circle_dx = (Screen.width*scrCoef - 500f)*0.5f;
         screenW = Screen.width*scrCoef;

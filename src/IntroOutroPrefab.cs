@@ -133,7 +133,7 @@ public class IntroOutroPrefab : MonoBehaviour
 
 		var twRot = transformIn.gameObject.AddComponent<TweenRotation>();
 		twRot.duration = 0.2f;
-		twRot.from = new Vector3(0,0,0);
+		twRot.from = Vector3.zero;
 		// At 90 degrees the card is edge-on, so the face swap in ShowItem is not seen.
 		twRot.to = new Vector3(0,90,0);
 		twRot.ResetToBeginning(false);

@@ -152,10 +152,10 @@ public class IntroOutroPrefab : MonoBehaviour
 
 	private void ShowItem(Item drop, Transform tCard) {
 
-		CardInfo item = tCard.GetComponent<CardInfo>();
+		CardInfo card = tCard.GetComponent<CardInfo>();
 
-		item.InitItem(drop, false);
-		item.SetOpen(true);
+		card.InitItem(drop, false);
+		card.SetOpen(true);
 		tCard.GetComponent<CardInfo>().Deactivate();
 	}
 }

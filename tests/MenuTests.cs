@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // One class, so the tests take the engine stand-in's static state one at a time.
-public class JobTests {
+public class MenuTests {
 	static EventCircle[] Circles(EventsManagerGrouped map) {
 		return map.line_container.transform.Select(t => t.GetComponent<EventCircle>()).ToArray();
 	}

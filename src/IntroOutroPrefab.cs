@@ -156,6 +156,6 @@ public class IntroOutroPrefab : MonoBehaviour
 
 		card.InitItem(drop, false);
 		card.SetOpen(true);
-		tCard.GetComponent<CardInfo>().Deactivate();
+		card.Deactivate();
 	}
 }
